@@ -189,7 +189,7 @@ public class AdMander : MonoBehaviour
         {
             // GetMethod without binding flags finds only public methods. The no-param case needs a
             // public method taking no arguments.
-            method = reward.GetType().GetMethod(strs[1]);
+            method = reward.GetType().GetMethod(strs[1], System.Type.EmptyTypes);
             object[] parm = new object[] { };
             method.Invoke(reward, parm);
         }

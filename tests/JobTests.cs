@@ -12,6 +12,8 @@ public class Shop : MonoBehaviour
     public void Coins(string amount) => got = "Coins " + amount;
 
     public void Heal() => got = "Heal";
+
+    public void Heal(string amount) => got = "Heal " + amount;
 }
 
 public class JobTests
