@@ -190,15 +190,13 @@ public class AdMander : MonoBehaviour
             // GetMethod without binding flags finds only public methods. The no-param case needs a
             // public method taking no arguments.
             method = reward.GetType().GetMethod(strs[1], System.Type.EmptyTypes);
-            object[] parm = new object[] { };
-            method.Invoke(reward, parm);
+            method.Invoke(reward, new object[] { });
         }
         else
         {
             // With a param, the target needs a public overload taking exactly one string.
             method = reward.GetType().GetMethod(strs[1], new System.Type[] { typeof(string) });
-            object[] parm = new object[] { param };
-            method.Invoke(reward, parm);
+            method.Invoke(reward, new object[] { param });
         }
     }
     /// <summary>
