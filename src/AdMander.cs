@@ -153,11 +153,11 @@ public class AdMander : MonoBehaviour
     /// <summary>
     /// 视频回调
     /// </summary>
-    /// <param name="objectName"></param>
-    public void RewardCallBack(string objectName)
+    /// <param name="message"></param>
+    public void RewardCallBack(string message)
     {
-        //objectName:0,RewardCallBack,AdMander,0
-        string[] strs = objectName.Split(',');
+        //message:0,RewardCallBack,AdMander,0
+        string[] strs = message.Split(',');
         string param = null;
         // Only a four-field message carries a param. Three fields means the method is called with
         // no arguments.
