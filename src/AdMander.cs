@@ -14,7 +14,7 @@ public class AdMander : MonoBehaviour
     /// </summary>
     public static AdMander Instance;
     // 冷却时间
-    private const float DeltaTime = 3;
+    private const float CoolingTime = 3;
     private float countTime;//剩余冷却时间
     private bool canShowAd = true;//可以显示广告
     //存储gameObject
@@ -56,8 +56,8 @@ public class AdMander : MonoBehaviour
     private IEnumerator EnterCooling()
     {
         canShowAd = false;
-        countTime = DeltaTime;
-        // The counter drops by 1 once per real second, so DeltaTime 3 blocks ads for about 3
+        countTime = CoolingTime;
+        // The counter drops by 1 once per real second, so CoolingTime 3 blocks ads for about 3
         // seconds. Realtime waits keep counting while timeScale is 0.
         while (countTime > 0)
         {
