@@ -1,5 +1,5 @@
-// One test for each job in ../shared/JOBS.md, through the scene that the example loads, with the
-// rules each job rests on grouped into its test. Engine state is static: each test starts a fresh run.
+// One test for each thing the scripts do, through the scene that the example loads, with the
+// rules each one rests on grouped into its test. Engine state is static: each test starts a fresh run.
 using System.IO;
 using System.Linq;
 using UnityEngine;
